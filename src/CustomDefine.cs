@@ -192,6 +192,11 @@ public class CustomDefine
         return false;
     }
 
+    public static bool IsTorlaZoPackage()
+    {
+        return false;
+    }
+
     /// <summary>
     /// 是否为中文环境
     /// </summary>

@@ -21,6 +21,18 @@ public class LogConsole : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
+    void OnGUI()
+    {
+        if (LogPipeline.logs == null)
+            return;
+        _scrollPosition = GUILayout.BeginScrollView(_scrollPosition, GUILayout.Width(width), GUILayout.Height(height));
+        for (int i = Mathf.Max(0, LogPipeline.logs.Count - maxCount); i < LogPipeline.logs.Count; i++)
+        {
+            LogItemRenderer(LogPipeline.logs[i]);
+        }
+        GUILayout.EndScrollView();
+    }
+
     void LogItemRenderer(LogPipeline.LogItem item)
     {
 

@@ -248,6 +248,7 @@ public class TrackEvent
     {
         None = 0,
         Facebook = 1,
+        GA = 2,
         Adjust = 4,
     }
     #endregion
