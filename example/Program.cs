@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,12 @@ static class Program
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-example-" + Environment.ProcessId);
         Run(args, "core", CoreJobs.Run);
+        Run(args, "start", StartJobs.Run);
+        Run(args, "accounts", AccountJobs.Run);
+        Run(args, "payment", PaymentJobs.Run);
+        Run(args, "skills", SkillJobs.Run);
+        Run(args, "equipment", EquipmentJobs.Run);
+        Run(args, "parade", ParadeJobs.Run);
         Console.WriteLine("example: all jobs ran");
     }
 
@@ -26,5 +33,45 @@ static class Program
     public static void Show(string what, object result)
     {
         Console.WriteLine("  " + what + " -> " + result);
+    }
+
+    /// <summary>
+    /// A new run of the app on the same device: the engine reset and the game's singletons
+    /// dropped; the saved PlayerPrefs and the game server stay.
+    /// </summary>
+    public static void Relaunch()
+    {
+        EngineHost.Reset();
+        foreach (Type type in typeof(GameEngine).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                if ((field.Name == "_instance" || field.Name == "_inst") && !field.IsInitOnly && !type.IsGenericTypeDefinition && type != typeof(GameServer))
+                    field.SetValue(null, null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Creates the boot object with GameEngine, as the engine does, and runs frames until the game is ready.
+    /// </summary>
+    public static int Boot()
+    {
+        new GameObject("Boot").AddComponent<GameEngine>();
+        return RunUntilReady();
+    }
+
+    /// <summary>
+    /// Runs frames (at least one) until the game is ready; gives how many ran.
+    /// </summary>
+    public static int RunUntilReady()
+    {
+        int frames = 0;
+        do
+        {
+            EngineHost.Frame();
+            frames++;
+        } while (!GameEngine.IsReady() && frames < 300);
+        return frames;
     }
 }

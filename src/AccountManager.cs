@@ -622,6 +622,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
                                 "account_type", account.Type
                         );
             RequestManager.inst.SendRequest("player:bindAccount", param, null, true); 
+            account.IsSyn = true;
         }
         if (OnBindAccountSuccess != null)
             OnBindAccountSuccess();   

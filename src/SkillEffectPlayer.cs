@@ -46,15 +46,15 @@ public class SkillEffectPlayer
     {
         // The point stands in as the target for a position, and it is destroyed if play fails so
         // it does not leak.
-        _dummyPoint = DummyPoint.Create(position);
-        if(!Play(source, _dummyPoint))
+        DummyPoint point = DummyPoint.Create(position);
+        if(!Play(source, point))
         {
-            DummyPoint.Destory(_dummyPoint);
-            _dummyPoint = null;
+            DummyPoint.Destory(point);
 
             return false;
         }
 
+        _dummyPoint = point;
         return true;
     }
 

@@ -12,6 +12,8 @@ public static class World
     public static void Reset()
     {
         EngineHost.Reset();
+        Application.logMessageReceived -= LogPipeline.Log;
+        LogPipeline.Terminate();
         foreach (Type type in typeof(GameEngine).Assembly.GetTypes())
         {
             if (type.IsGenericTypeDefinition)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class IAPPlatformInfo
@@ -9,9 +10,18 @@ public class IAPPlatformInfo
 
 public class ConfigIAPPlatform
 {
+    private List<IAPPlatformInfo> _rows;
+
+    /// <summary>
+    /// The store product of a channel on a platform; null when it has no row.
+    /// </summary>
     public IAPPlatformInfo Get(RuntimePlatform platform, string channel)
     {
-        throw new System.NotImplementedException();
+        if (_rows == null)
+        {
+            _rows = ConfigManager.LoadTable<IAPPlatformInfo>("iap_platform");
+        }
+        return _rows.Find(r => r.platform == platform.ToString() && r.channel == channel);
     }
 }
 
@@ -23,8 +33,17 @@ public class ConfigIAPFakePriceInfo
 
 public class ConfigIAPPrice
 {
+    private List<ConfigIAPFakePriceInfo> _rows;
+
+    /// <summary>
+    /// The price in dollars shown for a pay id while the store lists none; null when it has no row.
+    /// </summary>
     public ConfigIAPFakePriceInfo Get(string payId)
     {
-        throw new System.NotImplementedException();
+        if (_rows == null)
+        {
+            _rows = ConfigManager.LoadTable<ConfigIAPFakePriceInfo>("iap_price");
+        }
+        return _rows.Find(r => r.id == payId);
     }
 }

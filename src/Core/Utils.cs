@@ -67,33 +67,69 @@ public static class Utils
             Oscillator.Instance.StopCoroutine(coroutine);
     }
 
+    /// <summary>
+    /// A confirmation box with the text and an OK button; with no title it reads as a warning.
+    /// </summary>
     public static void ShowWarning(string text, ChooseConfirmationBox.ButtonState state, Action onOk, string title)
     {
-        throw new NotImplementedException();
+        if (string.IsNullOrEmpty(title))
+            title = I2.Loc.ScriptLocalization.Get("account_warning_title", true);
+        string ok = I2.Loc.ScriptLocalization.Get("id_uppercase_okay", true);
+        string cancel = I2.Loc.ScriptLocalization.Get("id_uppercase_cancel", true);
+        UI.UIManager.inst.ShowConfirmationBox(title, text, ok, cancel, state, onOk, null, null);
     }
 
+    /// <summary>
+    /// The item's name in its quality's colour, e.g. "[3C9BF0]Blade of Dawn Scroll[-]".
+    /// </summary>
     public static void SetItemName(UILabel label, int itemId)
     {
-        throw new NotImplementedException();
+        ItemStaticInfo info = ConfigManager.inst.DB_Items.GetItem(itemId);
+        label.text = "[" + EquipmentConst.QULITY_HEX_COLOR_MAP[info.Quality] + "]" + info.LocName + "[-]";
     }
 
     public static void SetItemNormalBackground(UITexture texture, int quality)
     {
-        throw new NotImplementedException();
+        BuilderFactory.Instance.Build(texture, "Texture/Item/item_bg_" + quality);
     }
 
+    static GameObject _itemTip;
+    static Coroutine _tipDelay;
+
+    /// <summary>
+    /// Shows the item's name and description in a tip (view UI/ItemTip) at the anchor, in place of
+    /// any tip shown.
+    /// </summary>
     public static void ShowItemTip(int itemId, Transform anchor)
     {
-        throw new NotImplementedException();
+        StopShowItemTip();
+        ItemStaticInfo info = ConfigManager.inst.DB_Items.GetItem(itemId);
+        _itemTip = NGUITools.AddChild(anchor.gameObject, Resources.Load("UI/ItemTip") as GameObject);
+        _itemTip.GetComponent<UILabel>().text = info.LocName + "\n" + info.LocDescription;
     }
 
+    /// <summary>
+    /// Shows the tip after a press held half a second.
+    /// </summary>
     public static void DelayShowTip(int itemId, Transform anchor)
     {
-        throw new NotImplementedException();
+        StopShowItemTip();
+        _tipDelay = ExecuteInSecs(0.5f, () =>
+        {
+            _tipDelay = null;
+            ShowItemTip(itemId, anchor);
+        });
     }
 
+    /// <summary>
+    /// Hides the tip, or stops one waiting to show.
+    /// </summary>
     public static void StopShowItemTip()
     {
-        throw new NotImplementedException();
+        StopCoroutine(_tipDelay);
+        _tipDelay = null;
+        if (_itemTip)
+            UnityEngine.Object.Destroy(_itemTip);
+        _itemTip = null;
     }
 }

@@ -28,9 +28,17 @@ namespace DB
         public DB_Hero DB_hero = new DB_Hero();
         public DB_User DB_User = new DB_User();
 
+        System.Collections.Generic.Dictionary<BagType, Inventory> inventories = new System.Collections.Generic.Dictionary<BagType, Inventory>();
+
         public Inventory GetInventory(BagType bagType)
         {
-            throw new System.NotImplementedException();
+            Inventory inventory;
+            if (!inventories.TryGetValue(bagType, out inventory))
+            {
+                inventory = new Inventory();
+                inventories[bagType] = inventory;
+            }
+            return inventory;
         }
 
         /// <summary>
@@ -39,7 +47,12 @@ namespace DB
         public void UpdateDatas(Hashtable data)
         {
             if (data.ContainsKey("user"))
+            {
                 DB_User.Update(data["user"] as Hashtable);
+                PlayerData.inst.Update(data["user"] as Hashtable);
+            }
+            if (data.ContainsKey("city"))
+                CityManager.inst.Update(data["city"] as Hashtable);
             if (data.ContainsKey("stats"))
                 DB_Stats.Update(data["stats"] as Hashtable);
             if (data.ContainsKey("heroes"))
@@ -54,9 +67,16 @@ namespace DB
                 UpdateInventories(data["equipments"] as Hashtable);
         }
 
+        /// <summary>
+        /// Each bag present by name ("Hero", "DragonKnight") replaces that bag's equipment.
+        /// </summary>
         void UpdateInventories(Hashtable data)
         {
-            throw new System.NotImplementedException();
+            foreach (BagType bagType in System.Enum.GetValues(typeof(BagType)))
+            {
+                if (data.ContainsKey(bagType.ToString()))
+                    GetInventory(bagType).Update(data[bagType.ToString()] as Hashtable);
+            }
         }
     }
 }

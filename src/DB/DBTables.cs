@@ -4,44 +4,35 @@ using System.Collections.Generic;
 
 namespace DB
 {
-    public class ItemData
-    {
-        public int internalId;
-        public int count;
-    }
-
-    public class DB_Item
-    {
-        public void Update(ArrayList data)
-        {
-            throw new NotImplementedException();
-        }
-
-        public event Action<int> onDataChanged;
-        public event Action<int> onDataRemoved;
-
-        public ItemData Get(int internalId)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
     public class StatsData
     {
         public string key;
         public int count;
     }
 
+    /// <summary>
+    /// The player's counters by key ("pay_count", "is_commented").
+    /// </summary>
     public class DB_Stats
     {
+        Dictionary<string, StatsData> _datas = new Dictionary<string, StatsData>();
+
         public void Update(Hashtable data)
         {
-            throw new NotImplementedException();
+            foreach (DictionaryEntry entry in data)
+            {
+                StatsData stats = new StatsData();
+                stats.key = entry.Key.ToString();
+                stats.count = Convert.ToInt32(entry.Value);
+                _datas[stats.key] = stats;
+            }
         }
 
         public StatsData Get(string key)
         {
-            throw new NotImplementedException();
+            StatsData stats;
+            _datas.TryGetValue(key, out stats);
+            return stats;
         }
     }
 
@@ -54,14 +45,25 @@ namespace DB
 
     public class DB_User
     {
+        Dictionary<long, UserData> _datas = new Dictionary<long, UserData>();
+
+        /// <summary>
+        /// One user record: uid, userName, language.
+        /// </summary>
         public void Update(Hashtable data)
         {
-            throw new NotImplementedException();
+            UserData user = new UserData();
+            user.uid = Convert.ToInt64(data["uid"]);
+            user.userName = data["userName"] as string;
+            user.language = data["language"] as string;
+            _datas[user.uid] = user;
         }
 
         public UserData Get(long uid)
         {
-            throw new NotImplementedException();
+            UserData user;
+            _datas.TryGetValue(uid, out user);
+            return user;
         }
     }
 
@@ -72,78 +74,23 @@ namespace DB
 
     public class DB_Hero
     {
+        Dictionary<long, HeroData> _datas = new Dictionary<long, HeroData>();
+
         public void Update(ArrayList data)
         {
-            throw new NotImplementedException();
+            foreach (Hashtable ht in data)
+            {
+                HeroData hero = new HeroData();
+                hero.uid = Convert.ToInt64(ht["uid"]);
+                _datas[hero.uid] = hero;
+            }
         }
 
         public HeroData Get(long uid)
         {
-            throw new NotImplementedException();
-        }
-    }
-
-    public class DragonSkills
-    {
-        public List<int> GetSkillBar(string type)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    public class DragonData
-    {
-        public long Uid;
-        public int tendency;
-        public int Level;
-        public DragonSkills Skills = new DragonSkills();
-
-        public int GetSkillGroupStarLevel(int skillGroupId)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    public class DB_Dragon
-    {
-        public void Update(ArrayList data)
-        {
-            throw new NotImplementedException();
-        }
-
-        public DragonData Get(long uid)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    public class DB_Artifact
-    {
-        public void Update(ArrayList data)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int GetExtarLevel(long dragonUid, int skillGroupId)
-        {
-            throw new NotImplementedException();
-        }
-    }
-
-    public class InventoryItemData
-    {
-        public long itemId;
-        public int internalId;
-    }
-
-    /// <summary>
-    /// The equipment the player owns in one bag.
-    /// </summary>
-    public class Inventory
-    {
-        public InventoryItemData GetMyItemByInternalID(int equipmentId)
-        {
-            throw new NotImplementedException();
+            HeroData hero;
+            _datas.TryGetValue(uid, out hero);
+            return hero;
         }
     }
 }

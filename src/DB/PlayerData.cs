@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using DB;
+using UnityEngine;
 
 /// <summary>
 /// Who the player is and where the city stands, from the load reply.
@@ -37,6 +40,16 @@ public class PlayerData
     {
         get { return CityManager.inst; }
     }
+
+    /// <summary>
+    /// From the player's user record (uid, alliance_id); userData is that record in DB_User.
+    /// </summary>
+    public void Update(Hashtable user)
+    {
+        uid = Convert.ToInt64(user["uid"]);
+        allianceId = Convert.ToInt64(user["alliance_id"]);
+        userData = DBManager.inst.DB_User.Get(uid);
+    }
 }
 
 /// <summary>
@@ -72,11 +85,27 @@ public class CityManager
 
     public Building mStronghold = new Building();
     public Location cityLocation = new Location();
+
+    /// <summary>
+    /// From the player's city record: stronghold_level, k, x, y.
+    /// </summary>
+    public void Update(Hashtable city)
+    {
+        mStronghold.mLevel = Convert.ToInt32(city["stronghold_level"]);
+        cityLocation.K = Convert.ToInt32(city["k"]);
+        cityLocation.X = Convert.ToInt32(city["x"]);
+        cityLocation.Y = Convert.ToInt32(city["y"]);
+    }
 }
 
+/// <summary>
+/// The server's clock in seconds: the time the server last sent, plus the time elapsed since.
+/// </summary>
 public class NetServerTime
 {
     static NetServerTime _inst;
+    int _serverTime;
+    float _receivedAt;
 
     public static NetServerTime inst
     {
@@ -92,6 +121,12 @@ public class NetServerTime
 
     public int ServerTimestamp
     {
-        get { throw new System.NotImplementedException(); }
+        get { return _serverTime + (int)(Time.realtimeSinceStartup - _receivedAt); }
+    }
+
+    public void SetServerTime(int serverTime)
+    {
+        _serverTime = serverTime;
+        _receivedAt = Time.realtimeSinceStartup;
     }
 }

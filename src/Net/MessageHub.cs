@@ -71,8 +71,11 @@ public class NetApi
         }
     }
 
+    /// <summary>
+    /// Where the build's update is downloaded, from the settings.
+    /// </summary>
     public string UpdateURL
     {
-        get { throw new NotImplementedException(); }
+        get { return SettingReader.Instance.GetUpdateURL(); }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using I2.Loc;
 
 /// <summary>
 /// Reports restart errors and offers the player a restart or quit.
@@ -26,19 +27,34 @@ public class NetWorkDetector
         }
     }
 
+    /// <summary>
+    /// A restart is in order only once the game is ready; before that it is reported.
+    /// </summary>
     public bool IsReadyRestart()
     {
-        throw new NotImplementedException();
+        return GameEngine.IsReady();
     }
 
     public void SendRestartGameError2RUM(RestartErrorType type, string step, string message)
     {
-        throw new NotImplementedException();
+        D.warn("[RUM] restart error " + type + " at " + step + ": " + message);
     }
 
+    /// <summary>
+    /// Asks the player to restart (onRestart first, then a deep restart) or to quit the game.
+    /// </summary>
     public void RestartOrQuitGame(string description, string title, Action onRestart)
     {
-        throw new NotImplementedException();
+        string restart = ScriptLocalization.Get("network_error_restart", true);
+        string quit = ScriptLocalization.Get("network_error_quit", true);
+        UI.UIManager.inst.ShowConfirmationBox(title, description, restart, quit, ChooseConfirmationBox.ButtonState.OK_LEFT, delegate
+        {
+            if (onRestart != null)
+            {
+                onRestart();
+            }
+            GameEngine.Instance.MarkRestartGame(GameEngine.LoadMode.Deep);
+        }, UnityEngine.Application.Quit, null);
     }
 }
 
@@ -58,8 +74,11 @@ public class ToastManager
         }
     }
 
+    /// <summary>
+    /// Shows the localised text of key as a toast.
+    /// </summary>
     public void AddBasicToast(string key)
     {
-        throw new NotImplementedException();
+        UI.UIManager.inst.toast.Show(ScriptLocalization.Get(key, true), null, 4f, false);
     }
 }

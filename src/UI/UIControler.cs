@@ -37,6 +37,10 @@ namespace UI
     }
 }
 
+/// <summary>
+/// A question with an OK button alone in the centre (OK_CENTER) or OK and cancel side by side, OK
+/// on the left or right; each button closes the box, then calls its action.
+/// </summary>
 public class ChooseConfirmationBox : UI.Popup
 {
     public enum ButtonState
@@ -44,5 +48,63 @@ public class ChooseConfirmationBox : UI.Popup
         OK_CENTER,
         OK_LEFT,
         OK_RIGHT
+    }
+
+    public new class Parameter : UI.Popup.PopupParameter
+    {
+        public string title;
+        public string content;
+        public string ok;
+        public string cancel;
+        public ButtonState state;
+        public System.Action onOk;
+        public System.Action onCancel;
+        public System.Action onClose;
+    }
+
+    public UILabel titleLabel;
+    public UILabel contentLabel;
+    public UILabel okLabel;
+    public UILabel cancelLabel;
+    public GameObject okButton;
+    public GameObject cancelButton;
+
+    private Parameter _param;
+
+    public override void OnShow(UIParameter orgParam)
+    {
+        _param = orgParam as Parameter;
+        titleLabel.text = _param.title;
+        contentLabel.text = _param.content;
+        okLabel.text = _param.ok;
+        cancelLabel.text = _param.cancel;
+        cancelButton.SetActive(_param.state != ButtonState.OK_CENTER);
+        float x = _param.state == ButtonState.OK_CENTER ? 0f : (_param.state == ButtonState.OK_LEFT ? -150f : 150f);
+        okButton.transform.localPosition = new Vector3(x, okButton.transform.localPosition.y, 0f);
+        cancelButton.transform.localPosition = new Vector3(-x, cancelButton.transform.localPosition.y, 0f);
+    }
+
+    public void OnOkClick()
+    {
+        Close(_param.onOk);
+    }
+
+    public void OnCancelClick()
+    {
+        Close(_param.onCancel);
+    }
+
+    public void OnCloseClick()
+    {
+        Close(_param.onClose);
+    }
+
+    void Close(System.Action action)
+    {
+        UI.UIManager.inst.ClosePopup(ID);
+        if (action != null)
+        {
+            action();
+        }
     }
 }
