@@ -38,19 +38,18 @@ namespace UI
 }
 
 /// <summary>
-/// A question with an OK button alone in the centre (OK_CENTER) or OK and cancel side by side, OK
-/// on the left or right; each button closes the box, then calls its action.
+/// A question with an OK button alone in the centre (OK_CENTER) or OK on the left and cancel on the
+/// right (OK_LEFT); each button closes the box, then calls its action.
 /// </summary>
 public class ChooseConfirmationBox : UI.Popup
 {
     public enum ButtonState
     {
         OK_CENTER,
-        OK_LEFT,
-        OK_RIGHT
+        OK_LEFT
     }
 
-    public new class Parameter : UI.Popup.PopupParameter
+    public class Parameter : UI.Popup.PopupParameter
     {
         public string title;
         public string content;
@@ -79,9 +78,8 @@ public class ChooseConfirmationBox : UI.Popup
         okLabel.text = _param.ok;
         cancelLabel.text = _param.cancel;
         cancelButton.SetActive(_param.state != ButtonState.OK_CENTER);
-        float x = _param.state == ButtonState.OK_CENTER ? 0f : (_param.state == ButtonState.OK_LEFT ? -150f : 150f);
+        float x = _param.state == ButtonState.OK_CENTER ? 0f : -150f;
         okButton.transform.localPosition = new Vector3(x, okButton.transform.localPosition.y, 0f);
-        cancelButton.transform.localPosition = new Vector3(-x, cancelButton.transform.localPosition.y, 0f);
     }
 
     public void OnOkClick()

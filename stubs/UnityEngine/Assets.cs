@@ -96,8 +96,6 @@ namespace UnityEngine
     public sealed class AnimationEvent
     {
         public int intParameter;
-        public float floatParameter;
-        public string stringParameter;
     }
 
     public struct Keyframe

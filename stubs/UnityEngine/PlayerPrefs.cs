@@ -6,7 +6,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
     /// <summary>
-    /// Saved settings. Strings, ints and floats are kept apart (reading a key as another kind gives
+    /// Saved settings. Strings and ints are kept apart (reading a key as another kind gives
     /// the default). The file is read on first use (again when persistentDataPath changes) and
     /// written on every change, so a restart reads what was saved.
     /// </summary>
@@ -15,7 +15,6 @@ namespace UnityEngine
         static string loadedFrom;
         static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        static readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public static void SetString(string key, string value)
         {
@@ -43,23 +42,10 @@ namespace UnityEngine
             return ints.TryGetValue(key, out int v) ? v : defaultValue;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            floats[key] = value;
-            Save();
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            Load();
-            return floats.TryGetValue(key, out float v) ? v : defaultValue;
-        }
-
         public static bool HasKey(string key)
         {
             Load();
-            return strings.ContainsKey(key) || ints.ContainsKey(key) || floats.ContainsKey(key);
+            return strings.ContainsKey(key) || ints.ContainsKey(key);
         }
 
         public static void DeleteKey(string key)
@@ -68,19 +54,10 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            Load();
-            strings.Clear();
-            ints.Clear();
-            floats.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             Load();
-            string json = JsonSerializer.Serialize(new { strings, ints, floats }, new JsonSerializerOptions { WriteIndented = true });
+            string json = JsonSerializer.Serialize(new { strings, ints }, new JsonSerializerOptions { WriteIndented = true });
             File.WriteAllText(FilePath(), json);
         }
 
@@ -89,7 +66,6 @@ namespace UnityEngine
             Load();
             strings.Remove(key);
             ints.Remove(key);
-            floats.Remove(key);
         }
 
         static string FilePath()
@@ -105,7 +81,6 @@ namespace UnityEngine
             loadedFrom = file;
             strings.Clear();
             ints.Clear();
-            floats.Clear();
             if (!File.Exists(file))
                 return;
             try
@@ -117,8 +92,6 @@ namespace UnityEngine
                         foreach (JsonProperty p in s.EnumerateObject()) strings[p.Name] = p.Value.GetString();
                     if (root.TryGetProperty("ints", out JsonElement i))
                         foreach (JsonProperty p in i.EnumerateObject()) ints[p.Name] = p.Value.GetInt32();
-                    if (root.TryGetProperty("floats", out JsonElement f))
-                        foreach (JsonProperty p in f.EnumerateObject()) floats[p.Name] = p.Value.GetSingle();
                 }
             }
             catch (System.Exception e)
