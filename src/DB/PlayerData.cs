@@ -65,8 +65,6 @@ public class CityManager
     public class Location
     {
         public int K;
-        public int X;
-        public int Y;
     }
 
     static CityManager _inst;
@@ -87,14 +85,12 @@ public class CityManager
     public Location cityLocation = new Location();
 
     /// <summary>
-    /// From the player's city record: stronghold_level, k, x, y.
+    /// From the player's city record: stronghold_level, k (the kingdom).
     /// </summary>
     public void Update(Hashtable city)
     {
         mStronghold.mLevel = Convert.ToInt32(city["stronghold_level"]);
         cityLocation.K = Convert.ToInt32(city["k"]);
-        cityLocation.X = Convert.ToInt32(city["x"]);
-        cityLocation.Y = Convert.ToInt32(city["y"]);
     }
 }
 
