@@ -1,6 +1,6 @@
-// Stand-in for the U8 channel SDK's sign-in (U8Warpper): not rebuilt. Login signs in one fixed
-// channel user and answers OnLoginSuc on a later frame, as the channel does. The channel name
-// and app id are plain fields the host may set.
+// Stand-in for the U8 channel SDK's sign-in (U8Warpper): not rebuilt. Login signs in this
+// device's channel user with a new token and answers OnLoginSuc on a later frame, as the channel
+// does. The channel name and app id are the package's own (plain fields).
 using System;
 using UnityEngine;
 
@@ -25,9 +25,9 @@ public class U8Warpper
         }
     }
 
-    /// <summary>The channel this package was built for (host-settable).</summary>
+    /// <summary>The channel this package was built for.</summary>
     public string Channel = "default";
-    /// <summary>The game's app id at U8 (host-settable).</summary>
+    /// <summary>The game's app id at U8.</summary>
     public int AppId = 1;
 
     private int _logins = 0;
@@ -53,7 +53,7 @@ public class U8Warpper
         {
             _logins++;
             U8UserData user = new U8UserData();
-            user.userID = "u8_user_1";
+            user.userID = "u8_" + SystemInfo.deviceUniqueIdentifier;
             user.token = "u8_token_" + _logins;
             UserData = user;
             Debug.Log("[U8] login " + user.userID);

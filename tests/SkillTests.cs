@@ -82,12 +82,15 @@ public class SkillTests
         Assert.Single(DummyPoint.Template.gameObject.GetComponentsInChildren<DummyPoint>());
         player.Play(view, Vector3.one);
         Send(1);
+        // a second point while one is in use is a clean copy of the template: the template, two points
+        NewPlayer().Play(view, new Vector3(2, 0, 0));
+        Assert.Equal(3, DummyPoint.Template.gameObject.GetComponentsInChildren<DummyPoint>().Length);
         NewPlayer().Play(view);
         Send(2);
         // clearing deletes every vfx the player played, the one kept by the plain Stop too
         SkillEffectManager.Instance.StopAll(true);
         Assert.Empty(Vfxs());
-        Assert.Equal(3, events.FindAll(e => e == SkillEffectEvent.Type.OnEnd).Count);
+        Assert.Equal(4, events.FindAll(e => e == SkillEffectEvent.Type.OnEnd).Count);
     }
 
     [Fact]

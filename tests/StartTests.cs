@@ -61,6 +61,10 @@ public class StartTests
         Assert.InRange(NetServerTime.inst.ServerTimestamp, now - 5, now + 5);
         EngineHost.RunFor(10);
         Assert.InRange(NetServerTime.inst.ServerTimestamp, now + 5, now + 15);
+        // the start stays across scene loads
+        EngineHost.LoadScene();
+        EngineHost.Frame();
+        Assert.True(GameEngine.IsReady());
     }
 
     [Fact]

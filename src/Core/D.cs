@@ -13,12 +13,6 @@ public static class D
 
     public static string Filter = string.Empty;
 
-    public static void log(string msg)
-    {
-        if (Level <= 0)
-            Debug.Log(msg);
-    }
-
     public static void warn(string msg)
     {
         if (Level <= 1)

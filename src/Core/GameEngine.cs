@@ -55,6 +55,7 @@ public class GameEngine : MonoBehaviour
     void Awake()
     {
         _instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 
     void Start()

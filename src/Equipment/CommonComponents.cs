@@ -147,10 +147,7 @@ public class ResRewardsInfo
 {
     public enum ResType
     {
-        Food,
-        Wood,
-        Ore,
-        Silver
+        Wood
     }
 
     public class Data
@@ -186,7 +183,7 @@ public class RewardsCollectionAnimator
     {
         foreach (ResRewardsInfo.Data res in Ress)
         {
-            D.log("[Rewards] collected " + res.count + " " + res.rt);
+            Debug.Log("[Rewards] collected " + res.count + " " + res.rt);
             Collected.Add(res);
         }
         Ress.Clear();

@@ -185,14 +185,6 @@ namespace UI
 
         private List<Entry> _waiting = new List<Entry>();
 
-        public int Count
-        {
-            get
-            {
-                return _waiting.Count;
-            }
-        }
-
         public void OpenPopup(string name, Popup.PopupParameter param, int priority)
         {
             Entry entry = new Entry();

@@ -112,6 +112,7 @@ public class PrefabManagerEx
 
     private Dictionary<GameObject, Stack<GameObject>> _pools = new Dictionary<GameObject, Stack<GameObject>>();
     private Dictionary<GameObject, GameObject> _prefabOf = new Dictionary<GameObject, GameObject>();
+    private Dictionary<GameObject, GameObject> _originals = new Dictionary<GameObject, GameObject>();
 
     /// <summary>
     /// A copy of the prefab under parent: a pooled one when there is one, else a new clone.
@@ -129,12 +130,29 @@ public class PrefabManagerEx
         }
         if (go == null)
         {
-            go = (GameObject)Object.Instantiate(prefab);
+            go = (GameObject)Object.Instantiate(Original(prefab));
+            go.name = prefab.name + "(Clone)";
             _prefabOf[go] = prefab;
         }
         go.transform.SetParent(parent, false);
         go.SetActive(true);
         return go;
+    }
+
+    /// <summary>
+    /// The prefab as it was at its first spawn, kept inactive: what is put under the prefab later
+    /// (a template that is also the parent of its copies) is not copied again.
+    /// </summary>
+    GameObject Original(GameObject prefab)
+    {
+        GameObject original;
+        if (!_originals.TryGetValue(prefab, out original) || !original)
+        {
+            original = (GameObject)Object.Instantiate(prefab);
+            original.SetActive(false);
+            _originals[prefab] = original;
+        }
+        return original;
     }
 
     /// <summary>

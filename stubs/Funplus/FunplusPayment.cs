@@ -1,6 +1,7 @@
 // Stand-in for the Funplus SDK's billing service (the store and the MyCard third-party payment):
 // not rebuilt, and it takes no money. It answers unpaid: the store has no products and every
-// purchase fails, unless the host sets products (SetTestProducts) or a paid answer (SetTestPaid).
+// purchase fails, unless a test's own call sets products (SetTestProducts) or a paid answer
+// (SetTestPaid).
 // Answers come on a later frame, as the store's do.
 using System;
 using System.Collections.Generic;
@@ -84,7 +85,7 @@ namespace Funplus
             _delegate = paymentDelegate;
         }
 
-        // Host-side controls (no store API): what the store would list, and whether it takes payment.
+        // Test-only controls (no store API): what the store would list, and whether it takes payment.
         public void SetTestProducts(List<FunplusProduct> products)
         {
             _products = products;

@@ -2,18 +2,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Base of the drawn widgets.</summary>
-public class UIWidget : MonoBehaviour
-{
-    public Color color = Color.white;
-}
-
-public class UILabel : UIWidget
+public class UILabel : MonoBehaviour
 {
     public string text = "";
 }
 
-public class UITexture : UIWidget
+public class UITexture : MonoBehaviour
 {
     public Texture mainTexture;
 }
@@ -46,14 +40,11 @@ public class UIScrollView : MonoBehaviour
 }
 
 /// <summary>
-/// Lays its active children out in order, one under another, cellHeight apart; with maxPerLine
-/// above 0 a row holds that many, cellWidth apart.
+/// Lays its active children out in order, one under another, cellHeight apart.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 100f;
-    public int maxPerLine = 0;
 
     /// <summary>The active children, in order.</summary>
     public List<Transform> GetChildList()
@@ -73,9 +64,7 @@ public class UIGrid : MonoBehaviour
         List<Transform> children = GetChildList();
         for (int i = 0; i < children.Count; i++)
         {
-            int column = maxPerLine > 0 ? i % maxPerLine : 0;
-            int row = maxPerLine > 0 ? i / maxPerLine : i;
-            children[i].localPosition = new Vector3(column * cellWidth, -row * cellHeight, 0f);
+            children[i].localPosition = new Vector3(0f, -i * cellHeight, 0f);
         }
     }
 }

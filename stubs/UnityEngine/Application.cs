@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
     }
@@ -114,14 +112,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Logging: every call raises Application.logMessageReceived; it is printed to the console
-    /// only when the host sets Echo.
+    /// Logging: every call raises Application.logMessageReceived.
     /// </summary>
     public static class Debug
     {
-        /// <summary>Host-side: also write each message to Console.Out.</summary>
-        public static bool Echo;
-
         public static void Log(object message) { Emit(LogType.Log, Text(message), Environment.StackTrace); }
         public static void LogWarning(object message) { Emit(LogType.Warning, Text(message), Environment.StackTrace); }
         public static void LogError(object message) { Emit(LogType.Error, Text(message), Environment.StackTrace); }
@@ -138,8 +132,6 @@ namespace UnityEngine
 
         static void Emit(LogType type, string condition, string stackTrace)
         {
-            if (Echo)
-                Console.Out.WriteLine("[" + type + "] " + condition);
             Application.RaiseLog(condition, stackTrace, type);
         }
     }

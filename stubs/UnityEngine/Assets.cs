@@ -21,12 +21,6 @@ namespace UnityEngine
                 colors[pair.Key] = pair.Value;
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetColor(string propertyName, Color value)
         {
             colors[propertyName] = value;
@@ -56,12 +50,6 @@ namespace UnityEngine
                     _material.owner = this;
                 }
                 return _material;
-            }
-            set
-            {
-                _material = value;
-                if (value != null)
-                    value.owner = this;
             }
         }
     }
@@ -121,11 +109,6 @@ namespace UnityEngine
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
         public float Evaluate(float time)
         {
             if (keys.Length == 0)
@@ -148,13 +131,8 @@ namespace UnityEngine
     /// <summary>Plays no animation; remembers which state was asked for last.</summary>
     public class Animator : Behaviour
     {
-        /// <summary>Host-side: the state last passed to Play or CrossFade.</summary>
+        /// <summary>Host-side: the state last passed to CrossFade.</summary>
         public string CurrentState { get; private set; }
-
-        public void Play(string stateName)
-        {
-            CurrentState = stateName;
-        }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {

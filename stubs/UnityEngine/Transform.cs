@@ -8,7 +8,7 @@ namespace UnityEngine
     /// Local position and rotation relative to the parent; world values are derived through the
     /// parent chain (no scale).
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 _localPosition;
         Quaternion _localRotation = Quaternion.identity;
@@ -47,11 +47,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         /// <summary>Setting the parent keeps the world position and rotation, as in the engine.</summary>
@@ -132,12 +127,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        /// <summary>foreach over the children (a copy, so children may be destroyed meanwhile).</summary>
-        public IEnumerator GetEnumerator()
-        {
-            return _children.ToArray().GetEnumerator();
         }
 
         /// <summary>Turns the position and the rotation about the axis through point.</summary>
