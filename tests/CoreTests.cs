@@ -89,9 +89,10 @@ public class CoreTests
         try
         {
             Debug.Log("plain line");
+            D.error("bad");
             D.warn("careful");
             Debug.LogException(new System.InvalidOperationException("boom"));
-            Assert.Equal(new[] { LogType.Log, LogType.Warning, LogType.Exception }, LogPipeline.logs.Select(l => l.type));
+            Assert.Equal(new[] { LogType.Log, LogType.Error, LogType.Warning, LogType.Exception }, LogPipeline.logs.Select(l => l.type));
 
             new GameObject("console").AddComponent<LogConsole>().maxCount = 2;
             EngineHost.Frame();
@@ -112,8 +113,9 @@ public class CoreTests
         string file = Directory.GetFiles(Application.persistentDataPath + LogPipeline.FileFolder).Single();
         string[] lines = File.ReadAllLines(file);
         Assert.Equal("[Log]plain line", lines[0]);
-        Assert.Equal("[Warning]careful", lines[1]);
-        Assert.Equal("[Exception]InvalidOperationException: boom", lines[2]);
+        Assert.Equal("[Error]bad", lines[1]);
+        Assert.Equal("[Warning]careful", lines[2]);
+        Assert.Equal("[Exception]InvalidOperationException: boom", lines[3]);
         Assert.Null(LogPipeline.logs);
         Assert.False(LogPipeline.IsFileMode);
     }

@@ -177,6 +177,9 @@ public class PaymentTests
         Assert.Equal("AED", pm.GetCurrencyCode(G1, ""));
         Assert.Equal("$", pm.GetCurrencyCode("none", ""));
         Assert.Equal(pm.GetProducts(), new List<string>(pm.GetDefaultPrices().Keys));
+        Assert.Equal("android", pm.GetPackageType());
+        pm.ShowMyCard();
+        Assert.Equal(0, FunplusThirdPartyPayment.Instance.Shown);
     }
 
     [Fact]

@@ -201,6 +201,9 @@ public class StartTests
         Assert.Null(CustomDefine.PaymentWrapper);
         Assert.Equal("googleplay", CustomDefine.GetSeverChannel());
         Assert.Equal(new[] { "adjapptoken01", "production" }, CustomDefine.GetAdjustInfo());
+        Assert.Equal("global", CustomDefine.GetVersionFlag());
+        Assert.Equal("", CustomDefine.GetSDKFlag());
+        Assert.False(CustomDefine.IsReYunEnable());
         string shipped = Resources.Load<TextAsset>("Settings/settings").text;
         var cases = new (string define, CustomDefine.ChannelEnum channel, bool cn, bool reYun, Type wrapper)[]
         {
@@ -221,6 +224,7 @@ public class StartTests
             Assert.True(CustomDefine.IsSpecialChannel());
             Assert.Equal(c.cn, CustomDefine.IsCNDefine());
             Assert.Equal(c.reYun, CustomDefine.IsiOSCNReYun());
+            Assert.Equal(c.reYun, CustomDefine.IsReYunEnable());
             Assert.Equal(c.reYun ? "ry1" : "", CustomDefine.GetReYunAppToken());
             Assert.Equal(c.wrapper, CustomDefine.PaymentWrapper == null ? null : CustomDefine.PaymentWrapper.GetType());
             Assert.Equal(c.define == "android_u8" ? "u8_default" : "googleplay", CustomDefine.GetSeverChannel());

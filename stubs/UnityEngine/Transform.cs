@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Transform, the position, rotation and parent/children of a GameObject (no engine runs here).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
