@@ -22,7 +22,7 @@ public class PaymentTests
     void Boot(string policy = "{}", bool products = true)
     {
         if (products)
-            FunplusPayment.Instance.SetTestProducts(new List<FunplusProduct> { new FunplusProduct(G0, 990000, "USD"), new FunplusProduct(G1, 18350000, "AED", "AED 18.35") });
+            FunplusPayment.Instance.SetTestProducts(new List<FunplusProduct> { new FunplusProduct(G0, 990000, "USD"), new FunplusProduct(G1, 18350000, "AED") });
         Policy(policy);
         new GameObject("Boot").AddComponent<GameEngine>();
         for (int i = 0; i < 50 && !GameEngine.IsReady(); i++)

@@ -13,15 +13,13 @@ namespace Funplus
     public class FunplusProduct
     {
         private string _productId;
-        private string _formattedPrice;
 
         /// <summary>price is in millionths of the currency unit (6990000 is 6.99).</summary>
-        public FunplusProduct(string productId, long price, string currencyCode, string formattedPrice = null)
+        public FunplusProduct(string productId, long price, string currencyCode)
         {
             _productId = productId;
             Price = price;
             PriceCurrencyCode = currencyCode;
-            _formattedPrice = formattedPrice;
         }
 
         public string PriceCurrencyCode { get; private set; }
@@ -38,13 +36,9 @@ namespace Funplus
             return PriceCurrencyCode;
         }
 
-        /// <summary>The given text, else "$6.99" for USD and "EUR 6.99" for the others.</summary>
+        /// <summary>"$6.99" for USD and "EUR 6.99" for the others.</summary>
         public string GetFormattedPrice()
         {
-            if (_formattedPrice != null)
-            {
-                return _formattedPrice;
-            }
             string amount = (Price / 1000000.0).ToString("0.00", CultureInfo.InvariantCulture);
             return PriceCurrencyCode == "USD" ? "$" + amount : PriceCurrencyCode + " " + amount;
         }
