@@ -737,6 +737,9 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
     void OnAccountInstallFinish(bool success)
     {
         init = success;
+        // A login that ends well needs no fallback express login any more.
+        if (success)
+            accountAgent.OnLoginAccountFail -= OnLoginErrorHandler;
         // A Facebook login without a cached name needs a user-data fetch; a placeholder entry is
         // stored first so IsBind already reports Facebook while the fetch is pending.
         if (success && !string.IsNullOrEmpty(accountAgent.SNS) && accountAgent.AccountType == Funplus.FunplusAccountType.FPAccountTypeFacebook)
@@ -1071,12 +1074,11 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
             return;
         DB.HeroData data1 = DB.DBManager.inst.DB_hero.Get(PlayerData.inst.hostPlayer.uid);
         DB.UserData userData = DB.DBManager.inst.DB_User.Get(PlayerData.inst.hostPlayer.uid);
-        Funplus.FunplusSdk.Instance.LogUserInfoUpdate(PlayerData.inst.playerCityData.cityLocation.K.ToString(), PlayerData.inst.hostPlayer.uid.ToString(), userData.userName, CityManager.inst.mStronghold.mLevel.ToString(), _vipLev, PaymentManager.Instance.IsPaidUser, null);
+        Funplus.FunplusSdk.Instance.LogUserInfoUpdate(PlayerData.inst.playerCityData.cityLocation.K.ToString(), PlayerData.inst.hostPlayer.uid.ToString(), userData != null ? userData.userName : string.Empty, CityManager.inst.mStronghold.mLevel.ToString(), _vipLev, PaymentManager.Instance.IsPaidUser, null);
     }
 
     /// <summary>
-    /// roleName and roleLevel read userData before its null check, so a missing user record throws
-    /// before the server fields are filled.
+    /// A missing user record gives an empty role name and empty server fields.
     /// </summary>
     public Dictionary<string, string> GetUserInfo()
     {
@@ -1084,7 +1086,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
         DB.HeroData data = DB.DBManager.inst.DB_hero.Get(PlayerData.inst.hostPlayer.uid);
         DB.UserData userData = DB.DBManager.inst.DB_User.Get(PlayerData.inst.hostPlayer.uid);
         dic.Add("roleId", FunplusID);
-        dic.Add("roleName", userData.userName);
+        dic.Add("roleName", userData != null ? userData.userName : string.Empty);
         dic.Add("vip", _vipLev);
         dic.Add("roleLevel", CityManager.inst.mStronghold.mLevel.ToString());
         if(data != null && userData != null)
@@ -1270,7 +1272,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
 
     /// <summary>
     /// Makes the next login failure trigger one automatic express login through Login(), then the
-    /// handler detaches itself.
+    /// handler detaches itself; a login that succeeds first detaches it too.
     /// </summary>
     void Logout()
     {

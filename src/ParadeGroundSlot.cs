@@ -261,6 +261,8 @@ public class ParadeGroundSlot : MonoBehaviour {
 				GameObject.Destroy(_troopFormationGO[i]);
 			}
 		}
+		_troopFormationGO = null;
+		_troopFormationCount = 0;
 	}
 	
 	private void _ResetDisplayCount()

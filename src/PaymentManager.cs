@@ -261,11 +261,12 @@ public class PaymentManager
                     callBack(false);
                 }
                 callBack = null;
+                _records.Clear();
                 return;
             }
             FunplusPayment.Instance.Buy(rec.ProductId, rec.ServerId, rec.ThroughCargo);
-            // The stack is cleared only after a buy. A forbidden purchase returns before reaching
-            // this line.
+            // The stack is cleared after a buy as after a refusal, so older queued purchases are
+            // dropped.
             _records.Clear();
         }
     }
@@ -538,11 +539,11 @@ public class PaymentManager
                 // localization key that is resolved at the end.
                 if (OneStorePayAndroid.Instance.NoProductListErrorMessage != string.Empty)
                 {
-                    noLoginDesc = OneStorePayAndroid.Instance.NoProductListErrorMessage;   
+                    return OneStorePayAndroid.Instance.NoProductListErrorMessage;   
                 }
                 else
                 {
-                    noLoginDesc = I2.Loc.ScriptLocalization.Get("account_onestore_no_login_error");
+                    noLoginDesc = "account_onestore_no_login_error";
                 }
                 break;
             case CustomDefine.ChannelEnum.Samsung:
@@ -676,10 +677,14 @@ public class PaymentManager
         }
         try
         {
-            // Unlike BuyProduct, this does not call callBack(false) when an update is required.
+            // As in BuyProduct, an update that is required refuses the purchase.
             if (_needUpdateClient)
             {
                 NeedUpdateHandler();
+                if(callBack != null)
+                {
+                    callBack(false);
+                }
                 return;
             }
             fbParam.Clear();

@@ -50,6 +50,10 @@ public class SellScrollChipPopup : SellItemBasePopup
                 RewardsCollectionAnimator.Instance.CollectResource(false);
                 UIManager.inst.ClosePopup(ID);
             }
+            else
+            {
+                RewardsCollectionAnimator.Instance.Ress.Remove(resData);
+            }
         });
     }
 }

@@ -51,6 +51,10 @@ public class SellScrollPopup : SellItemBasePopup
                 RewardsCollectionAnimator.Instance.CollectResource(false);
                 UIManager.inst.ClosePopup(ID);
             }
+            else
+            {
+                RewardsCollectionAnimator.Instance.Ress.Remove(resData);
+            }
         });
     }
 }

@@ -104,8 +104,8 @@ public class SkillEffectPlayer
     public virtual void Update()
     {
         // When a time is set, the effect ends by time alone, and the animation end event only
-        // reports OnSourceActionEnd.
-        if(_data.time != -1 && Time.time - _startTime > _data.time)
+        // reports OnSourceActionEnd. A stopped player still queued for removal does nothing.
+        if(_isPlaying && _data.time != -1 && Time.time - _startTime > _data.time)
         {
             Stop();
         }

@@ -154,9 +154,6 @@ public class TrackEvent
         //游戏启动
         if (!PlayerPrefsEx.HasKey(Name.FIRST_LAUNCH))
         {
-            //本地记录事件触发记录
-            PlayerPrefsEx.SetInt(Name.FIRST_LAUNCH, 1);
-
             string adjustEvent = string.Empty;
             //检查Adjust平台是否定义了该事件
             if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
@@ -178,6 +175,8 @@ public class TrackEvent
             if (!string.IsNullOrEmpty(adjustEvent))
             {
                 AdjustProxy.Instance.TraceEvent(adjustEvent);
+                //本地记录事件触发记录
+                PlayerPrefsEx.SetInt(Name.FIRST_LAUNCH, 1);
             }
 
         }

@@ -198,6 +198,9 @@ public class AccountTests
         Assert.Equal("12 1001 Commander 6 2 False", string.Join(" ", FunplusSdk.Instance.LastUserInfo.Take(6)));
         Assert.Equal("2", am.GetUserInfo()["vip"]);
         Assert.Equal("12", am.GetUserInfo()["serverId"]);
+        // a host player whose user record is not in the table yet
+        PlayerData.inst.userData = new DB.UserData { uid = 999 };
+        Assert.Equal(" ", am.GetUserInfo()["roleName"] + " " + am.GetUserInfo()["serverId"]);
     }
 
     [Fact]

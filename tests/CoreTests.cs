@@ -45,6 +45,10 @@ public class CoreTests
         float[] once = PathTimeCalaculater.CalcPathPercent(640, 1278, 800, 1278 + 1);
         Assert.True(once[0] > 0 && once[0] < 1);
         Assert.Equal(1f, once[1]);
+        // along the middle row the segment enters and leaves through the left and right vertices
+        float[] row = PathTimeCalaculater.CalcPathPercent(500, 1278, 800, 1278);
+        Assert.Equal(76 / 300f, row[0], 3);
+        Assert.Equal(204 / 300f, row[1], 3);
     }
 
     [Fact]
@@ -150,5 +154,12 @@ public class CoreTests
         events.TriggerEvent(new NamedEvent { type = "other" });
         events.TriggerEvent(null);
         Assert.Equal(3, heard.Count);
+        // a listener that leaves while it is called skips none of the others
+        System.Action<QuadaNo.IEvent> once = null;
+        once = e => events.RemoveListener("battle", once);
+        events.AddListener("battle", once);
+        events.AddListener("battle", second);
+        events.TriggerEvent(new NamedEvent { type = "battle" });
+        Assert.Equal(4, heard.Count);
     }
 }

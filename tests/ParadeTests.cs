@@ -56,6 +56,10 @@ public class ParadeTests
         Assert.Equal(0, slot.displayCount);
         Assert.Empty(Sprites(slot));
         Assert.False(c[0]);
+        // counts set on a cleared slot show nothing: no grid is left behind
+        slot.troopCount = 50;
+        slot.totalCount = 100;
+        Assert.Equal(0, slot.displayCount);
     }
 
     [Fact]

@@ -134,6 +134,14 @@ public class PaymentTests
         Buy(G0);
         Assert.False(result);
         Assert.Single(Buys);
+        // two buys wait for the list and the latest is refused: the older one is dropped too
+        Policy("{\"refresh_product_list\":\"1\"}");
+        GameServer.Instance.State["purchase_policy"] = GameServer.FromJson("{\"refresh_product_list\":\"1\",\"status\":\"1\",\"permitlist\":[\"gold0\"]}");
+        pm.BuyProduct(G0, "pack", "group");
+        Buy(G1);
+        EngineHost.Frames(2);
+        Assert.False(result);
+        Assert.Single(Buys);
     }
 
     [Fact]
@@ -185,10 +193,15 @@ public class PaymentTests
     [Fact]
     public void FirstLaunchGoesToAdjustOncePerDevice()
     {
+        // a first use before the settings are read sends nothing, and the next run sends it
+        Assert.NotNull(TrackEvent.Instance);
+        Assert.Empty(AdjustProxy.Instance.Records);
+        string path = Application.persistentDataPath;
+        World.Reset();
+        Application.persistentDataPath = path;
         Boot();
         Assert.NotNull(TrackEvent.Instance);
         Assert.Equal(new[] { "a1fl01" }, AdjustProxy.Instance.Records.ToArray());
-        string path = Application.persistentDataPath;
         World.Reset();
         Application.persistentDataPath = path;
         Boot();

@@ -71,6 +71,17 @@ public class SkillTests
     }
 
     [Fact]
+    public void AClearedEffectStillQueuedDoesNotStopTheTicks()
+    {
+        SkillEffectPlayer cleared = NewPlayer(5);
+        cleared.Play(view);
+        cleared.Clear();
+        NewPlayer(1).Play(view);
+        EngineHost.RunFor(2.5f);
+        Assert.Equal(2, events.FindAll(e => e == SkillEffectEvent.Type.OnEnd).Count);
+    }
+
+    [Fact]
     public void StopClearsVfxOnlyWhenAskedAndARefusedPlayLeaksNoPoint()
     {
         SkillEffectPlayer player = NewPlayer();

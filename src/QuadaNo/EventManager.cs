@@ -74,11 +74,12 @@ namespace QuadaNo
 			_eventDict.TryGetValue(evt.GetEventType(), out listenerList);
 			if (listenerList != null)
 			{
-				// Listeners run in the order they were added; the count is re-read on each pass,
-				// so a listener removed during dispatch can cause the next one to be skipped.
-				for (int i = 0; i < listenerList.Count; ++i)
+				// Listeners run in the order they were added, from a copy, so one that adds or
+				// removes a listener during dispatch skips none of the others.
+				Action<IEvent>[] listeners = listenerList.ToArray();
+				for (int i = 0; i < listeners.Length; ++i)
 				{
-					listenerList[i](evt);
+					listeners[i](evt);
 				}
 			}
 		}
