@@ -144,7 +144,8 @@ public class PathTimeCalaculater
     static bool InArea(Vector2 p, float left,float right,float top,float bottom)
     {
         // Strict bounds, so a point equal to a segment end does not count as on the line. The
-        // point is already on the line, so a vertical segment is measured along y, any other along x.
+        // point is already on the line, so a vertical segment is measured along y, any other
+        // along x.
         return left == right ? p.y > top && p.y < bottom : p.x > left && p.x < right;
     }
 
