@@ -88,17 +88,14 @@ public class CustomDefine
 
     public static bool IsMJ1Define()
     {
-        var result = SettingReader.Instance.HasDefine(ChannelConst.ANDROID_MJ1);
-
-        return result;
+        return SettingReader.Instance.HasDefine(ChannelConst.ANDROID_MJ1);
     }
 
     public static bool IsT2T3Define()
     {
-        var result = SettingReader.Instance.HasDefine(ChannelConst.ANDROID_T2_T3);
         // Also excluded from payment below, so T2T3 builds use the default payment path even
         // though they are a named channel.
-        return result;
+        return SettingReader.Instance.HasDefine(ChannelConst.ANDROID_T2_T3);
     }
 
     public static bool IsU8Define()
@@ -110,9 +107,7 @@ public class CustomDefine
 
     public static bool IsRUUCDefine()
     {
-        bool result = false;
-
-        return result;
+        return false;
     }
 
     public static bool IsTapTapDefine()
@@ -122,23 +117,17 @@ public class CustomDefine
 
     public static bool IsAmazonDefine()
     {
-
-        bool result = false;
-        return result;
+        return false;
     }
 
     public static bool IsSamsungIapDefine()
     {
-        bool result = false;
-
-        return result;
+        return false;
     }
 
     public static bool IsOnestoreDefine()
     {
-
-        bool result = false;
-        return result;
+        return false;
     }
 
     public static bool IsOfficialDefine()
@@ -148,9 +137,7 @@ public class CustomDefine
 
     public static bool IsMyCardDefine()
     {
-
-        bool result = false;
-        return result;
+        return false;
     }
 
     /// <summary>
@@ -159,8 +146,7 @@ public class CustomDefine
     /// <returns>True表示生产SDK</returns>
     public static bool IsProductionSDK()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     /// <summary>
@@ -169,8 +155,7 @@ public class CustomDefine
     /// <returns>True表示沙箱SDK</returns>
     public static bool IsSandboxSDK()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
 
@@ -182,9 +167,7 @@ public class CustomDefine
     /// <returns> True 可以解锁</returns>
     public static bool IsAccountUnbindUnLock()
     {
-
-        bool result = false;
-        return result;
+        return false;
     }
 
     public static bool IsSQWanPackage()
@@ -204,44 +187,28 @@ public class CustomDefine
     public static bool IsCNDefine()
     {
         // Covers both the CN iOS defines and the Android reyun/tencent/U8 packages, not only iOS.
-        bool result = false;
-        if (!result)
-        {
-            result = SettingReader.Instance.HasDefine("ios_cn_adjust") ||
-            SettingReader.Instance.HasDefine("ios_cn_reyun") ||
-            SettingReader.Instance.HasDefine("android_official_reyun") ||
+        return SettingReader.Instance.HasDefine(ChannelConst.IOS_CN_ADJUST) ||
+            SettingReader.Instance.HasDefine(ChannelConst.IOS_CN_REYUN) ||
+            SettingReader.Instance.HasDefine(ChannelConst.ANDROID_OFFICIAL_REYUN) ||
             SettingReader.Instance.HasDefine(ChannelConst.ANDROID_TAPTAP_REYUN) ||
-            SettingReader.Instance.HasDefine("android_tencent_reyun")
-            || IsU8Define()
-;
-        }
-
-        return result;
+            SettingReader.Instance.HasDefine(ChannelConst.ANDROID_TENCENT_REYUN)
+            || IsU8Define();
     }
 
     //平行时空，做一个区分
     private static bool IsiOSCNAdjust()
     {
-        bool result = false;
-        result = SettingReader.Instance.HasDefine("ios_cn_adjust");
-        return result;
+        return SettingReader.Instance.HasDefine(ChannelConst.IOS_CN_ADJUST);
     }
     //平行时空，做一个区分
     public static bool IsiOSCNReYun()
     {
-        bool result = false;
-        if (!result)
-        {
-            // This is the same set as IsCNDefine minus U8 and the adjust iOS package.
-            result =
-                SettingReader.Instance.HasDefine("ios_cn_reyun") ||
-                SettingReader.Instance.HasDefine("android_official_reyun") ||
-                SettingReader.Instance.HasDefine(ChannelConst.ANDROID_TAPTAP_REYUN) ||
-                SettingReader.Instance.HasDefine("android_tencent_reyun")
-;
-        }
-
-        return result;
+        // This is the same set as IsCNDefine minus U8 and the adjust iOS package.
+        return
+            SettingReader.Instance.HasDefine(ChannelConst.IOS_CN_REYUN) ||
+            SettingReader.Instance.HasDefine(ChannelConst.ANDROID_OFFICIAL_REYUN) ||
+            SettingReader.Instance.HasDefine(ChannelConst.ANDROID_TAPTAP_REYUN) ||
+            SettingReader.Instance.HasDefine(ChannelConst.ANDROID_TENCENT_REYUN);
     }
 
     /// <summary>
@@ -250,10 +217,7 @@ public class CustomDefine
     /// <returns>True表示是日本环境</returns>
     public static bool IsiOSJPDefine()
     {
-        bool result = false;
-        result = SettingReader.Instance.HasDefine("ios_jp");
-
-        return result;
+        return SettingReader.Instance.HasDefine(ChannelConst.IOS_JP);
     }
 
     #endregion
@@ -355,8 +319,7 @@ public class CustomDefine
     /// <returns></returns>
     public static string GetVersionFlag()
     {
-        var result = SettingReader.Instance.GetVersionFlag();
-        return result;
+        return SettingReader.Instance.GetVersionFlag();
     }
 
     //获取IAP Channel
