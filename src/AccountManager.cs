@@ -122,7 +122,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
             return;
         if (CanShowVerification())
         {
-            UI.UIManager.inst.OpenDlg("VerificationDlg", (UI.UIDialog.Parameter)null, true, true, true);
+            UI.UIManager.inst.OpenDlg("VerificationDlg", null, true, true, true);
         }
     }
     #endregion
@@ -242,18 +242,18 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
             {
                 if(PlayerData.inst.allianceId > 0)
                 {
-                    UI.UIManager.inst.OpenDlg("Alliance/AllianceDlg", (UI.UIDialog.Parameter)null, true, true, true);
+                    UI.UIManager.inst.OpenDlg("Alliance/AllianceDlg", null, true, true, true);
                 }
                 else
                 {
-                    UI.UIManager.inst.OpenDlg("Alliance/AllianceJoinDlg", (UI.UIDialog.Parameter)null, true, true, true);
+                    UI.UIManager.inst.OpenDlg("Alliance/AllianceJoinDlg", null, true, true, true);
                 }
                 sdkAgent.ClearDeepLink();
                 return true;
             }
             else if (sdkAgent.DeepLinkURL.IndexOf("page=2") > -1)
             {
-                UI.UIManager.inst.OpenDlg("Activity/ActivityMainDlg", (UI.UIDialog.Parameter)null, true, true, true);
+                UI.UIManager.inst.OpenDlg("Activity/ActivityMainDlg", null, true, true, true);
                 sdkAgent.ClearDeepLink();
                 return true;
             }
@@ -433,15 +433,13 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
     private string GetAccountName(string type)
     {
         string key = type + "_" + accountAgent.FunplusID.ToString() + "_accountName";
-        string result = UnityEngine.PlayerPrefs.GetString(key);
-        return result;
+        return UnityEngine.PlayerPrefs.GetString(key);
     }
 
     private string GetAccountEmail(string type)
     {
         string key = type + "_" + accountAgent.FunplusID.ToString() + "_accountEmail";
-        string result = UnityEngine.PlayerPrefs.GetString(key);
-        return result;
+        return UnityEngine.PlayerPrefs.GetString(key);
     }
 
     private Funplus.FunplusAccountType GetAccountType(string type)
@@ -874,7 +872,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
                     text = "toast_account_switch_binding_success";
                 }
                 string message = ScriptLocalization.Get(text, true);
-                UI.UIManager.inst.toast.Show(message, (System.Action)null, 4f, false);
+                UI.UIManager.inst.toast.Show(message, null, 4f, false);
             }
             if(success)
                 SaveCurrentAccount();
@@ -1005,7 +1003,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
             return;
         if (!UnityEngine.Application.isEditor && IsNotBindAccount && !DelayShowBind)
         {
-            UI.UIManager.inst.OpenPopup("BindAccountPopup", (BindAccountPopup.Parameter)null);
+            UI.UIManager.inst.OpenPopup("BindAccountPopup", null);
         }
     }
     
@@ -1013,11 +1011,11 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
     {
         // In WeChat builds UserIdentity:isRequired is sent twice, once above the push token and
         // once at the end.
-        RequestManager.inst.SendLoader("Player:getPaymentLevel", Utils.Hash("uid", PlayerData.inst.uid), new System.Action<bool, object>(GetLevel), true, false);
+        RequestManager.inst.SendLoader("Player:getPaymentLevel", Utils.Hash("uid", PlayerData.inst.uid), GetLevel, true, false);
 
         if (CanShowWechat())
         {
-            RequestManager.inst.SendLoader("UserIdentity:isRequired", null, new System.Action<bool, object>(GetIdentity), true, false);
+            RequestManager.inst.SendLoader("UserIdentity:isRequired", null, GetIdentity, true, false);
         }
         if (NeedPathCheck)
         {
@@ -1028,7 +1026,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
         {
             RequestManager.inst.SendLoader("Player:setPushToken", Utils.Hash("push_token", sdkAgent.PushToken), null, true, false);
         }
-        RequestManager.inst.SendLoader("UserIdentity:isRequired", null, new System.Action<bool, object>(GetIdentity), true, false);
+        RequestManager.inst.SendLoader("UserIdentity:isRequired", null, GetIdentity, true, false);
     }
     /// <summary>
     /// _isVerification changes only when a Hashtable reply arrives; a "required" value of "0", or a
@@ -1072,7 +1070,7 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
         }
         if (UnityEngine.Application.isEditor)
             return;
-        DB.HeroData data1 = DB.DBManager.inst.DB_hero.Get(PlayerData.inst.hostPlayer.uid);
+        DB.HeroData heroData = DB.DBManager.inst.DB_hero.Get(PlayerData.inst.hostPlayer.uid);
         DB.UserData userData = DB.DBManager.inst.DB_User.Get(PlayerData.inst.hostPlayer.uid);
         Funplus.FunplusSdk.Instance.LogUserInfoUpdate(PlayerData.inst.playerCityData.cityLocation.K.ToString(), PlayerData.inst.hostPlayer.uid.ToString(), userData != null ? userData.userName : string.Empty, CityManager.inst.mStronghold.mLevel.ToString(), _vipLev, PaymentManager.Instance.IsPaidUser, null);
     }
@@ -1295,33 +1293,25 @@ public class AccountManager : Funplus.FunplusSdkUtils.IDelegate
             return;
         if (type == Funplus.FunplusAccountType.FPAccountTypeGameCenter && accountAgent.AccountType == Funplus.FunplusAccountType.FPAccountTypeGameCenter)
         {
-            string title = string.Empty;
-            if(string.IsNullOrEmpty(title))
-            {
-                title = ScriptLocalization.Get("account_warning_title", true);
-            }
+            string title = ScriptLocalization.Get("account_warning_title", true);
             string description = ScriptLocalization.Get("account_gamecenter_switch_account_description", true);
             string ok = ScriptLocalization.Get("id_uppercase_confirm", true);
             string cancel = ScriptLocalization.Get("id_uppercase_cancel", true);
             UI.UIManager.inst.ShowConfirmationBox(title, description, ok, cancel, ChooseConfirmationBox.ButtonState.OK_CENTER, delegate
             {
                 Funplus.FunplusAccount.Instance.SwitchAccount(type);
-            }, (System.Action)null, (System.Action)null);
+            }, null, null);
         }
         else if (type == Funplus.FunplusAccountType.FPAccountTypeWechat && accountAgent.AccountType == Funplus.FunplusAccountType.FPAccountTypeWechat)
         {
-            string title = string.Empty;
-            if (string.IsNullOrEmpty(title))
-            {
-                title = ScriptLocalization.Get("account_warning_title", true);
-            }
+            string title = ScriptLocalization.Get("account_warning_title", true);
             string description = ScriptLocalization.Get("account_wechat_switch_account_description", true);
             string ok = ScriptLocalization.Get("id_uppercase_confirm", true);
             string cancel = ScriptLocalization.Get("id_uppercase_cancel", true);
             UI.UIManager.inst.ShowConfirmationBox(title, description, ok, cancel, ChooseConfirmationBox.ButtonState.OK_CENTER, delegate
             {
                 Funplus.FunplusAccount.Instance.SwitchAccount(type);
-            }, (System.Action)null, (System.Action)null);
+            }, null, null);
         }
         else
         {

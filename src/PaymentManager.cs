@@ -299,7 +299,7 @@ public class PaymentManager
                 {
                     TrackEvent.Instance.SendFirstPurchase();
                 }
-                TrackEvent.Instance.Trace("purchase", TrackEvent.Type.GA);
+                TrackEvent.Instance.Trace(TrackEvent.Name.PURCHASE, TrackEvent.Type.GA);
                 // Uses the product id from the most recent BuyProduct or BuyIapProduct call.
                 var realPrice = GetRealPrice(productId, string.Empty);
                 string priceCurrencyCode = GetCurrencyCode(productId, string.Empty);
@@ -350,8 +350,7 @@ public class PaymentManager
             // using the SDK's formatted string.
             if( product.GetPriceCurrencyCode() == "AED" )
             {
-                string ret = "AED" + ( product.Price / 1000000.0 ).ToString( "f2" );
-                return ret;
+                return "AED" + ( product.Price / 1000000.0 ).ToString( "f2" );
             }
 
             return product.GetFormattedPrice();
@@ -467,7 +466,7 @@ public class PaymentManager
         format.d_c2 = c2;
         string jsonData = Utils.Object2Json(format);
         FunplusBi.Instance.TraceEvent("payment_start", jsonData);
-        TrackEvent.Instance.Trace("payment_start", TrackEvent.Type.Adjust);
+        TrackEvent.Instance.Trace(TrackEvent.Name.PAYMENT_START, TrackEvent.Type.Adjust);
     }
 
     /// <summary>
