@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class LanguageSDK
 {
     Dictionary<string, IxnelixLanguage> _languageMap = new Dictionary<string, IxnelixLanguage>();
-    Dictionary<string, IxnelixLanguage> _languageMap2 = new Dictionary<string, IxnelixLanguage>();
+    Dictionary<string, IxnelixLanguage> _languageCodeMap = new Dictionary<string, IxnelixLanguage>();
     #region 构造函数
     public LanguageSDK()
     {
@@ -43,9 +43,9 @@ public class LanguageSDK
         {
             return _languageMap[local];
         }
-        else if (_languageMap2.ContainsKey(local))
+        else if (_languageCodeMap.ContainsKey(local))
         {
-            return _languageMap2[local];
+            return _languageCodeMap[local];
         }
         else
         {
@@ -62,7 +62,7 @@ public class LanguageSDK
         if (isGameLanguage)
         {
             // The player's saved language code replaces the device language. It is expected to
-            // match a _languageMap2 key such as "ja".
+            // match a _languageCodeMap key such as "ja".
             local = PlayerData.inst.userData.language;
         }
         IxnelixSdk.Instance.setGameLanguage(GetLanguage(local));
@@ -92,25 +92,25 @@ public class LanguageSDK
         _languageMap.Add(SystemLanguage.Chinese.ToString(), IxnelixLanguage.SimplifiedChinese);
         _languageMap.Add(SystemLanguage.French.ToString(), IxnelixLanguage.French);
 
-        _languageMap2.Add("zh-CN", IxnelixLanguage.SimplifiedChinese);
-        _languageMap2.Add("zh-TW", IxnelixLanguage.TraditionalChinese);
-        _languageMap2.Add("nl", IxnelixLanguage.Dutch);
-        _languageMap2.Add("en", IxnelixLanguage.English);
-        _languageMap2.Add("fr", IxnelixLanguage.French);
-        _languageMap2.Add("de", IxnelixLanguage.German);
-        _languageMap2.Add("id", IxnelixLanguage.Indonesian);
-        _languageMap2.Add("pt", IxnelixLanguage.Portuguese);
-        _languageMap2.Add("it", IxnelixLanguage.Italian);
-        _languageMap2.Add("ja", IxnelixLanguage.Japanese);
-        _languageMap2.Add("ko", IxnelixLanguage.Korean);
-        _languageMap2.Add("no", IxnelixLanguage.Norwegian);
-        _languageMap2.Add("pl", IxnelixLanguage.Polish);
-        _languageMap2.Add("ru", IxnelixLanguage.Russian);
-        _languageMap2.Add("es", IxnelixLanguage.Spanish);
-        _languageMap2.Add("sv", IxnelixLanguage.Swedish);
-        _languageMap2.Add("th", IxnelixLanguage.Thai);
-        _languageMap2.Add("tr", IxnelixLanguage.Turkish);
-        _languageMap2.Add("ar", IxnelixLanguage.Arabic);
+        _languageCodeMap.Add("zh-CN", IxnelixLanguage.SimplifiedChinese);
+        _languageCodeMap.Add("zh-TW", IxnelixLanguage.TraditionalChinese);
+        _languageCodeMap.Add("nl", IxnelixLanguage.Dutch);
+        _languageCodeMap.Add("en", IxnelixLanguage.English);
+        _languageCodeMap.Add("fr", IxnelixLanguage.French);
+        _languageCodeMap.Add("de", IxnelixLanguage.German);
+        _languageCodeMap.Add("id", IxnelixLanguage.Indonesian);
+        _languageCodeMap.Add("pt", IxnelixLanguage.Portuguese);
+        _languageCodeMap.Add("it", IxnelixLanguage.Italian);
+        _languageCodeMap.Add("ja", IxnelixLanguage.Japanese);
+        _languageCodeMap.Add("ko", IxnelixLanguage.Korean);
+        _languageCodeMap.Add("no", IxnelixLanguage.Norwegian);
+        _languageCodeMap.Add("pl", IxnelixLanguage.Polish);
+        _languageCodeMap.Add("ru", IxnelixLanguage.Russian);
+        _languageCodeMap.Add("es", IxnelixLanguage.Spanish);
+        _languageCodeMap.Add("sv", IxnelixLanguage.Swedish);
+        _languageCodeMap.Add("th", IxnelixLanguage.Thai);
+        _languageCodeMap.Add("tr", IxnelixLanguage.Turkish);
+        _languageCodeMap.Add("ar", IxnelixLanguage.Arabic);
     }
 
     #endregion

@@ -128,18 +128,18 @@ public class ScrollChipContent : MonoBehaviour
     {
         leftChip.FeedData(new EquipmentScrollChipComponetData(current.chipInfo, bagType));
 
-        int helpValue = current.chipInfo.combineReqValue;
+        int requiredValue = current.chipInfo.combineReqValue;
         int ownValue = ItemBag.Instance.GetItemCount(current.scrollChipComponentData.ItemInfo.internalId);
 
         // Shows owned over required, with the owned count red when short; for example owning 3 of
         // 10 gives "[FF0000]3[-]/10".
-        string countColor = helpValue > ownValue ? "[FF0000]" : "[FFFFFF]";
-        string HaveCountLabel = countColor + ownValue + "[-]/" + helpValue;
+        string countColor = requiredValue > ownValue ? "[FF0000]" : "[FFFFFF]";
+        string HaveCountLabel = countColor + ownValue + "[-]/" + requiredValue;
 
         requireIcon.FeedData(new IconData(current.scrollChipComponentData.ItemInfo.ImagePath, new string[] { HaveCountLabel }));
 
         // Combining is allowed only when the owned count reaches the required value.
-        synthesizeBtn.isEnabled = helpValue <= ownValue;
+        synthesizeBtn.isEnabled = requiredValue <= ownValue;
 
         currentSelectInfoID = current.chipInfo.internalId;
         ConfigEquipmentScrollCombine config = ConfigManager.inst.GetEquipmentScrollChipCombine(bagType);
@@ -187,7 +187,7 @@ public class ScrollChipContent : MonoBehaviour
     /// </summary>
     private void OnIconClick(Icon icon)
     {
-        IconData data = icon.data as IconData;
+        IconData data = icon.data;
         if (data != null)
         {
             if (data.Data != null)
@@ -200,7 +200,7 @@ public class ScrollChipContent : MonoBehaviour
 
     private void OnIconPress(Icon icon)
     {
-        IconData data = icon.data as IconData;
+        IconData data = icon.data;
         if (data != null)
         {
             if (data.Data != null)
@@ -233,11 +233,11 @@ public class ScrollChipContent : MonoBehaviour
                 Hashtable ht = data as Hashtable;
                 // The server result names the produced scroll by its config ID in
                 // "item_property_id".
-                ConfigEquipmentScrollInfo scrollID = ConfigManager.inst.GetEquipmentScroll(bagType).GetData(int.Parse(ht["item_property_id"].ToString()));
+                ConfigEquipmentScrollInfo scrollInfo = ConfigManager.inst.GetEquipmentScroll(bagType).GetData(int.Parse(ht["item_property_id"].ToString()));
                 UIManager.inst.OpenPopup("Equipment/SynthesizeSuccessfullyPopup", new ScrollChipSynthesizeSuccessfullyPopup.Parameter()
                 {
                     bagType = bagType,
-                    scrollInfo = scrollID,
+                    scrollInfo = scrollInfo,
                     scrollChipInfo = chipConfig,
                     OnViewScroll = (obj) =>
                     {

@@ -19,11 +19,11 @@ public class ScrollChipSynthesizeSuccessfullyPopup : UI.Popup
     private void Init()
     {
         scrollComponent.FeedData(new EquipmentScrollComponetData(info, bagType));
-        int helpValue = chipInfo.combineReqValue;
+        int requiredValue = chipInfo.combineReqValue;
         int ownValue = ItemBag.Instance.GetItemCount(chipInfo.itemID);
         // Owned counts are read again, so the combine-again button is disabled once too few
         // fragments remain.
-        synthesizeBtn.isEnabled = helpValue <= ownValue;
+        synthesizeBtn.isEnabled = requiredValue <= ownValue;
     }
 
     public class Parameter : UI.Popup.PopupParameter

@@ -41,8 +41,8 @@ public class SellScrollChipPopup : SellItemBasePopup
         RewardsCollectionAnimator.Instance.Ress.Add(resData);
 
         //sell item
-        ConfigEquipmentScrollChipInfo scroll = ConfigManager.inst.GetEquipmentScrollChip(bagType).GetDataByItemID(itemInfo.internalId);
-        ItemBag.Instance.SellItem(scroll.internalId, progress.CurrentCount, (ret, value) =>
+        ConfigEquipmentScrollChipInfo scrollChip = ConfigManager.inst.GetEquipmentScrollChip(bagType).GetDataByItemID(itemInfo.internalId);
+        ItemBag.Instance.SellItem(scrollChip.internalId, progress.CurrentCount, (ret, value) =>
         {
             if (ret)
             {
