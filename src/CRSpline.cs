@@ -54,7 +54,7 @@ public class CRSpline
         vp.Add(new V3(v));   //store the new OBJECT
         // The step per segment is 1/Count, so t in [0,1] covers every point. Example: with 5
         // points delta_t is 0.2, and t=0.5 lands in segment 2.
-        delta_t = 1f / (float)vp.Count;
+        delta_t = 1f / vp.Count;
     }
 
     //---------------------------------------------------------------------
@@ -72,7 +72,6 @@ public class CRSpline
         else if (p0 >= vp.Count - 1)
             p0 = vp.Count - 1;
 
-        p1 = p1;
         if (p1 < 0)
             p1 = 0;
         else if (p1 >= vp.Count - 1)
@@ -91,7 +90,7 @@ public class CRSpline
             p3 = vp.Count - 1;
 
         //获取局部 t 变化量。以 p1 开始，以 p2 结束  
-        float lt = (t - delta_t * ((float)p1)) / delta_t;
+        float lt = (t - delta_t * p1) / delta_t;
 
         //求交点
         return Eq(lt, ((V3)vp[p0]).d, ((V3)vp[p1]).d, ((V3)vp[p2]).d, ((V3)vp[p3]).d);

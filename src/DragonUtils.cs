@@ -113,7 +113,7 @@ public static class DragonUtils
 
         // The tendency value is passed as the character argument, so the model postfix is keyed by
         // tendency.
-        return GetDragonViewData((int)data.tendency, data.Level, lodLevel);
+        return GetDragonViewData(data.tendency, data.Level, lodLevel);
     }
 
     /// <summary>
