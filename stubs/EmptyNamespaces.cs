@@ -1,4 +1,4 @@
-// Stand-in namespaces: the first commit names these in using lines but uses no type from them.
+// Stand-in namespaces: the scripts name these in using lines but use no type from them.
 namespace Ixnelix.Abstract { }
 namespace Blacklight.Common { }
 namespace UnityEngine.UI { }
